@@ -1,0 +1,2 @@
+public delegate void Callback();
+public enum TRANSITION_TYPE{POSITION, ROTATION, COLOR, SCALE};
