@@ -84,7 +84,7 @@ public class Archer : MonoBehaviour {
 			Struna.GetComponent<SpriteRenderer>().sprite = NatyanutaStruna;
 		};
 		
-		GEffects.Fade(Struna, 0.1f, 0f, 1f, 0f, onComplete: cbk);
+		GEffects.Fade(Struna, 0.1f, 0f, 1f, 0f, onEnd: cbk);
 
 	}
 	
@@ -94,7 +94,7 @@ public class Archer : MonoBehaviour {
 	void Activate()
 	{
 		Struna.GetComponent<SpriteRenderer>().sprite = ObychnaStruna;
-		GEffects.Fade(Struna, 0.5f, 0.1f, 1f, 0f, onComplete: null);
+		GEffects.Fade(Struna, 0.5f, 0.1f, 1f, 0f, onEnd: null);
 	}
 	
 	/// <summary>
@@ -103,7 +103,7 @@ public class Archer : MonoBehaviour {
 	public void SetupShoot(GameObject RightObject)
 	{
 		Struna.GetComponent<SpriteRenderer>().sprite = ObychnaStruna;
-		GEffects.Fade(Struna, 0.5f, 0.1f, 1f, 0f, onComplete: null);		
+		GEffects.Fade(Struna, 0.5f, 0.1f, 1f, 0f, onEnd: null);		
 		
 		Pop = (Vector2)start;
 		Archerer.enabled = false;

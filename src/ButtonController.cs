@@ -361,6 +361,7 @@ public class ButtonController : InputBase
 
 	public void PlaySound()
 	{
+		GameLogic.Instance.PlayRightname();
 	}
 
 	public void ButtonUp()

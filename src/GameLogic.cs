@@ -186,7 +186,7 @@ public class GameLogic : MonoBehaviour {
     /// <summary>
     /// Clip keys for the encouragement that PlayGoodWord picks from at random.
     /// </summary>
-    public string[] GoodWords = new string[] {"Wonderfull"," GreatJob","Awesome","YoureVerySmart"};
+    public string[] GoodWords = new string[] {"Wonderfull","GreatJob","Awesome","YoureVerySmart"};
 
     public ParticleSystem Baloons;
     public ParticleSystem Stars;
