@@ -1,0 +1,48 @@
+// Runs the player's scene on the host for a test: a fresh world, its own prefs file, a fixed seed,
+// and the printed lines kept.
+using System;
+using System.IO;
+using System.Linq;
+using EngineHost;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Game
+{
+	public readonly GameScene Scene;
+	public readonly string Prefs;
+	private readonly StringWriter output = new StringWriter();
+
+	public Game(string prefs = null, int seed = 1)
+	{
+		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+		Host.Output = output;
+		UnityEngine.Random.InitState(seed);
+		Scene = new GameScene(Prefs);
+		Scene.Wait(1.2f);
+	}
+
+	public string Log { get { return output.ToString(); } }
+	public int Mark { get { return Log.Length; } }
+	public string Since(int mark) { return Log.Substring(mark); }
+
+	public void Wait(float seconds) { Scene.Wait(seconds); }
+	public void Tap(string name) { Assert.True(Scene.Tap(name), "nothing to tap named " + name); }
+
+	// Opens a game in the given mode and waits until its pictures can be shot.
+	public void Play(int mode = 1)
+	{
+		GameLogic.Instance.LevelGame = mode;
+		Tap("Play");
+		Wait(3);
+	}
+
+	public GameObject[] Items { get { return GameLogic.Instance.ItemsOnTrain.ToArray(); } }
+	public string Right { get { return GameLogic.Instance.RandomName; } }
+	public string Wrong { get { return Items.Select(i => i.GetComponent<SpriteRenderer>().sprite.name).First(n => n != Right); } }
+
+	// Taps the right picture and waits for the arrow, the dance and the next line.
+	public void Hit(float wait = 5) { Tap(Right); Wait(wait); }
+}
