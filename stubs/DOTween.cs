@@ -308,31 +308,29 @@ namespace DG.Tweening
 				delegate() { set(endValue); });
 		}
 
-		public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
+		// A tween of a Vector3 that get reads and set writes.
+		static Tween Vector(Transform target, Vector3 endValue, float duration, Func<Vector3> get, Action<Vector3> set)
 		{
 			Vector3 start = endValue;
 			return DOTween.Make(target, duration,
-				delegate() { start = target.localScale; },
-				delegate(float t) { target.localScale = Lerp(start, endValue, t); },
-				delegate() { target.localScale = endValue; });
+				delegate() { start = get(); },
+				delegate(float t) { set(Lerp(start, endValue, t)); },
+				delegate() { set(endValue); });
+		}
+
+		public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
+		{
+			return Vector(target, endValue, duration, () => target.localScale, v => target.localScale = v);
 		}
 
 		public static Tween DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
 		{
-			Vector3 start = endValue;
-			return DOTween.Make(target, duration,
-				delegate() { start = target.localRotation.eulerAngles; },
-				delegate(float t) { target.localRotation = Quaternion.Euler(Lerp(start, endValue, t)); },
-				delegate() { target.localRotation = Quaternion.Euler(endValue); });
+			return Vector(target, endValue, duration, () => target.localRotation.eulerAngles, v => target.localRotation = Quaternion.Euler(v));
 		}
 
 		public static Tween DOMove(this Transform target, Vector3 endValue, float duration)
 		{
-			Vector3 start = endValue;
-			return DOTween.Make(target, duration,
-				delegate() { start = target.position; },
-				delegate(float t) { target.position = Lerp(start, endValue, t); },
-				delegate() { target.position = endValue; });
+			return Vector(target, endValue, duration, () => target.position, v => target.position = v);
 		}
 	}
 }
