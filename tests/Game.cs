@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using EngineHost;
 using UnityEngine;
 using Xunit;
@@ -19,6 +20,10 @@ public class Game
 	{
 		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
 		Host.Output = output;
+		// A new program starts with AudioController's settings at their defaults: all on, full volume.
+		foreach (FieldInfo f in typeof(AudioController).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+			if (f.FieldType == typeof(bool) || f.FieldType == typeof(float))
+				f.SetValue(null, f.FieldType == typeof(bool) ? (object)true : 1f);
 		UnityEngine.Random.InitState(seed);
 		Scene = new GameScene(Prefs);
 		Scene.Wait(1.2f);
