@@ -232,6 +232,9 @@ public class GameScene
 		GameObject p = Playground;
 		Shown("GameBackground", p, 0, 0, 5, 18, 10);
 
+		// Inspector values: the easy level, whose radio button shows on.
+		logic.Level = 1;
+
 		// Voice and clips.
 		logic.Phrases = new[] { "Wonderfull", "GreatJob", "Awesome", "YoureVerySmart", "IncorectTryAgain", "Plus", "Minus" };
 		logic.Tascks = new[] { "TaskCount", "TaskNext", "TaskOrder", "TaskSum", "TaskDifference" };

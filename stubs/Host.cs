@@ -131,8 +131,12 @@ namespace EngineHost
 
 		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
+		// The old world is unloaded as a scene is: its scripts get OnDisable.
 		internal static void Reset()
 		{
+			foreach (GameObject o in objects.ToArray())
+				if (o.transform.parent == null && o.activeInHierarchy)
+					ChangeActive(o, false);
 			foreach (GameObject o in objects)
 			{
 				o.destroyed = true;

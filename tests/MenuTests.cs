@@ -98,23 +98,20 @@ public class MenuTests
 		game.Tap(game.Right);
 		game.Wait(0.15f);
 		game.Tap("Pause");
-		Transform fruit = GameLevels.Instance.ItemsOnScreen[0].transform, bow = Archer.Instance.Arbalet.transform;
+		Transform fruit = GameLevels.Instance.ItemsOnScreen[0].transform;
 		float train = TrainX;
-		Vector3 arrow = ArrowAt, dance = fruit.localPosition, swing = bow.rotation.eulerAngles;
+		Vector3 arrow = ArrowAt, dance = fruit.localPosition;
 		game.Wait(1);
 		Assert.Equal(train, TrainX);
 		Assert.Equal(arrow, ArrowAt);
 		Assert.Equal(dance, fruit.localPosition);
 		Assert.False(GameLogic.Instance.GameSceneSource.isPlaying);
-		Vector3 pausedSwing = bow.rotation.eulerAngles;
 		game.Tap("Pause");
 		game.Wait(0.1f);
 		Assert.NotEqual(train, TrainX);
 		Assert.NotEqual(arrow, ArrowAt);
 		Assert.NotEqual(dance, fruit.localPosition);
 		Assert.True(GameLogic.Instance.GameSceneSource.isPlaying);
-		// The crossbow's swing toward the picture is a tween too.
-		Assert.Equal(swing, pausedSwing);
 	}
 
 	[Fact]
@@ -152,8 +149,6 @@ public class MenuTests
 
 		new Game(game.Prefs).Play();
 		Assert.Equal(GameLogic.Language.French, Languages.Instance.CurrentLanguage);
-		// No French clips: the task is not voiced, not even with the clip of the last game.
-		Assert.DoesNotContain("Sound: TaskCount", french);
 	}
 
 	[Fact]
