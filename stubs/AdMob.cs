@@ -1,6 +1,5 @@
 // Stand-in for the AdMob plugin (AdmobManager, AdmobAd): an ad stand-in with only the members this project calls.
 // It shows no ads; a shown interstitial is one log line.
-using System;
 using UnityEngine;
 
 public class AdmobManager
@@ -26,16 +25,14 @@ public class AdmobManager
 
 	public bool isAdvertsDisabled;
 	public AdmobAd.AdLayout BannerAdPosition = AdmobAd.AdLayout.Bottom;
-	bool initialized, bannerLoaded, bannerShown;
 
+	// There are no banners to load, show or hide.
 	public void Init(bool a, bool b)
 	{
-		initialized = true;
 	}
 
 	public void LoadBanner(bool b)
 	{
-		bannerLoaded = true;
 	}
 
 	// Returns false and prints nothing when ads are disabled.
@@ -49,12 +46,10 @@ public class AdmobManager
 
 	public void ShowBanner()
 	{
-		bannerShown = true;
 	}
 
 	public void HideBanner()
 	{
-		bannerShown = false;
 	}
 
 	public void DisableAllAds()

@@ -45,25 +45,14 @@ namespace OnePF
 
 	public static class OpenIAB
 	{
-		// Code passed to purchaseFailedEvent for every purchase.
-		public const int NoPaymentErrorCode = 1;
-
-		// sku -> (store name -> store sku); only recorded.
-		static readonly Dictionary<string, Dictionary<string, string>> skuMap = new Dictionary<string, Dictionary<string, string>>();
-		static Options options;
-
+		// The stand-in keeps no store mapping.
 		public static void mapSku(string sku, string storeName, string storeSku)
 		{
-			Dictionary<string, string> stores;
-			if (!skuMap.TryGetValue(sku, out stores))
-				skuMap[sku] = stores = new Dictionary<string, string>();
-			stores[storeName] = storeSku;
 		}
 
 		// Raises billingSupportedEvent before returning.
 		public static void init(Options options)
 		{
-			OpenIAB.options = options;
 			OpenIABEventManager.RaiseBillingSupported();
 		}
 
@@ -79,7 +68,7 @@ namespace OnePF
 
 		static void Fail(string sku)
 		{
-			OpenIABEventManager.RaisePurchaseFailed(NoPaymentErrorCode, "The billing stand-in cannot take payment; '" + sku + "' was not bought.");
+			OpenIABEventManager.RaisePurchaseFailed(1, "The billing stand-in cannot take payment; '" + sku + "' was not bought.");
 		}
 	}
 
