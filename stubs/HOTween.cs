@@ -31,19 +31,10 @@ namespace Holoville.HOTween
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			Type type = target.GetType();
 			PropertyInfo p = type.GetProperty(propertyName, flags);
-			FieldInfo f = p == null ? type.GetField(propertyName, flags) : null;
-			if (p != null)
-			{
-				get = delegate() { return p.GetValue(target); };
-				set = delegate(object v) { p.SetValue(target, v); };
-			}
-			else if (f != null)
-			{
-				get = delegate() { return f.GetValue(target); };
-				set = delegate(object v) { f.SetValue(target, v); };
-			}
-			else
-				throw new ArgumentException("HOTween stand-in: " + type.Name + " has no property or field '" + propertyName + "'");
+			if (p == null)
+				throw new ArgumentException("HOTween stand-in: " + type.Name + " has no property '" + propertyName + "'");
+			get = delegate() { return p.GetValue(target); };
+			set = delegate(object v) { p.SetValue(target, v); };
 		}
 
 		internal bool TargetLost()
@@ -74,21 +65,15 @@ namespace Holoville.HOTween
 		void Start()
 		{
 			object start = get();
-			if (start is float && (endValue is float || endValue is int || endValue is double))
-			{
-				float a = (float)start, b = Convert.ToSingle(endValue);
-				lerp = delegate(float t) { return t >= 1f ? b : a + (b - a) * t; };
-			}
-			else if (start is Vector3 && endValue is Vector3)
+			if (start is Vector3 && endValue is Vector3)
 			{
 				Vector3 a = (Vector3)start, b = (Vector3)endValue;
 				lerp = delegate(float t) { return t >= 1f ? b : a + (b - a) * t; };
 			}
-			else if (start is Quaternion && (endValue is Vector3 || endValue is Quaternion))
+			else if (start is Quaternion && endValue is Vector3)
 			{
-				// A Vector3 end means Euler angles; a Quaternion end is turned into its Euler angles too.
-				Vector3 a = ((Quaternion)start).eulerAngles;
-				Vector3 b = endValue is Vector3 ? (Vector3)endValue : ((Quaternion)endValue).eulerAngles;
+				// A Vector3 end value for a rotation means Euler angles.
+				Vector3 a = ((Quaternion)start).eulerAngles, b = (Vector3)endValue;
 				lerp = delegate(float t) { return Quaternion.Euler(t >= 1f ? b : a + (b - a) * t); };
 			}
 			else
