@@ -252,9 +252,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 s = Vector3.Scale(lossyScale, p);
@@ -379,9 +376,9 @@ namespace UnityEngine
 		}
 	}
 
+	// An orthographic camera.
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 
 		public static Camera main
