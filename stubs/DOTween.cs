@@ -278,34 +278,24 @@ namespace DG.Tweening
 			return a + (b - a) * t;
 		}
 
-		public static Tween DOFade(this SpriteRenderer target, float endValue, float duration)
+		// A tween of a float that get reads and set writes.
+		static Tween Float(UnityEngine.Object target, float endValue, float duration, Func<float> get, Action<float> set)
 		{
-			float start = 0f;
-			Action<float> set = delegate(float a)
-			{
-				Color c = target.color;
-				c.a = a;
-				target.color = c;
-			};
+			float start = endValue;
 			return DOTween.Make(target, duration,
-				delegate() { start = target.color.a; },
+				delegate() { start = get(); },
 				delegate(float t) { set(start + (endValue - start) * t); },
 				delegate() { set(endValue); });
 		}
 
+		public static Tween DOFade(this SpriteRenderer target, float endValue, float duration)
+		{
+			return Float(target, endValue, duration, () => target.color.a, a => target.color = new Color(target.color.r, target.color.g, target.color.b, a));
+		}
+
 		public static Tween DOLocalMoveY(this Transform target, float endValue, float duration)
 		{
-			float start = 0f;
-			Action<float> set = delegate(float y)
-			{
-				Vector3 p = target.localPosition;
-				p.y = y;
-				target.localPosition = p;
-			};
-			return DOTween.Make(target, duration,
-				delegate() { start = target.localPosition.y; },
-				delegate(float t) { set(start + (endValue - start) * t); },
-				delegate() { set(endValue); });
+			return Float(target, endValue, duration, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z));
 		}
 
 		// A tween of a Vector3 that get reads and set writes.
