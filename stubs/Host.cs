@@ -92,8 +92,8 @@ namespace EngineHost
 			DG.Tweening.DOTween.Step(deltaTime);
 			Holoville.HOTween.HOTween.Step(deltaTime);
 
-			foreach (GameObject o in World.objects.ToArray())
-				foreach (Component c in o.components.ToArray())
+			foreach (GameObject o in World.objects)
+				foreach (Component c in o.components)
 				{
 					AudioSource s = c as AudioSource;
 					if (s != null && s.isPlaying && o.activeInHierarchy)
@@ -155,7 +155,7 @@ namespace EngineHost
 		internal static List<MonoBehaviour> Behaviours()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (GameObject o in objects.ToArray())
+			foreach (GameObject o in objects)
 				foreach (Component c in o.components)
 					if (c is MonoBehaviour)
 						list.Add((MonoBehaviour)c);

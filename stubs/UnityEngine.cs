@@ -456,7 +456,7 @@ namespace UnityEngine
 		{
 			RaycastHit2D hit = new RaycastHit2D();
 			hit.point = origin;
-			foreach (GameObject o in World.objects.ToArray())
+			foreach (GameObject o in World.objects)
 			{
 				if (!o.activeInHierarchy || (layerMask & (1 << o.layer)) == 0)
 					continue;
