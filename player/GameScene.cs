@@ -125,6 +125,13 @@ public class GameScene
 
 	private static T With<T>(GameObject o) where T : Component { return o.AddComponent<T>(); }
 
+	// Two drifting clouds, in front of the background and behind all that takes taps.
+	private static void Clouds(GameObject parent, float x1, float y1, float x2, float y2)
+	{
+		Show(Obj("Cloud1", parent, x1, y1, 4), "Cloud", 3, 1.5f).gameObject.AddComponent<CloudLevitateScr>();
+		Show(Obj("Cloud2", parent, x2, y2, 4), "Cloud", 3, 1.5f).gameObject.AddComponent<CloudLevitateScr>();
+	}
+
 	private static AudioClip Clip(string name, float length = 1f) { return new AudioClip(name, length); }
 
 	private ButtonController Button(string name, GameObject parent, ButtonController.Button type, float x, float y, float z = -2, bool radio = false)
@@ -199,6 +206,7 @@ public class GameScene
 	private void BuildMenu(GameLogic logic, GameLevels levels)
 	{
 		Shown("MenuBackground", Menu, 0, 0, 5, 18, 10);
+		Clouds(Menu, -3.5f, 3.3f, 4f, 2.4f);
 		Button("Play", Menu, ButtonController.Button.Play, 0, -1.8f);
 		Button("Languages", Menu, ButtonController.Button.Languages, -7.6f, 4f);
 		Button("Purchase", Menu, ButtonController.Button.Purchase, -7.6f, 2.5f);
@@ -231,6 +239,7 @@ public class GameScene
 	{
 		GameObject p = Playground;
 		Shown("GameBackground", p, 0, 0, 5, 18, 10);
+		Clouds(p, -3f, 3f, 3.5f, 2.5f);
 
 		// Inspector values: the easy level, whose radio button shows on.
 		logic.Level = 1;
@@ -247,6 +256,7 @@ public class GameScene
 		logic.MainTheme = Clip("MainTheme", 30);
 		logic.MainCameraSource = cameraSource;
 		logic.GameSceneSource = With<AudioSource>(Obj("GameScene", p));
+		With<GameSceneAnimation>(logic.GameSceneSource.gameObject).Popal = Clip("Popal");
 		logic.GameSoundsSource = With<AudioSource>(Obj("GameSounds", p));
 		logic.GameTascksSource = With<AudioSource>(Obj("GameTascks", p));
 		levels.VoiceSource = logic.GameTascksSource;

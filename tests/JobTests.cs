@@ -60,4 +60,25 @@ public class JobTests
 		Assert.Contains("Sound: WrongSound", game.Since(mark));
 		Assert.Equal("0", GameLogic.Instance.ScoreText.text);
 	}
+
+	[Fact]
+	public void AMenuCloudDriftsNearWhereItBegan()
+	{
+		Game game = new Game();
+		Transform cloud = game.Scene.Menu.GetComponentsInChildren<CloudLevitateScr>().First().transform;
+		Vector3 start = cloud.position;
+		game.Wait(1);
+		Vector3 moved = cloud.position - start;
+		Assert.NotEqual(Vector3.zero, moved);
+		Assert.True(Mathf.Abs(moved.x) < 0.5f && Mathf.Abs(moved.y) < 0.5f);
+	}
+
+	[Fact]
+	public void PlayShootPlaysPopal()
+	{
+		Game game = new Game();
+		int mark = game.Mark;
+		GameSceneAnimation.Instance.PlayShoot();
+		Assert.Contains("Sound: Popal", game.Since(mark));
+	}
 }
