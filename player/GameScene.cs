@@ -128,8 +128,8 @@ public class GameScene
 	// Two drifting clouds, in front of the background and behind all that takes taps.
 	private static void Clouds(GameObject parent, float x1, float y1, float x2, float y2)
 	{
-		Show(Obj("Cloud1", parent, x1, y1, 4), "Cloud", 3, 1.5f).gameObject.AddComponent<CloudLevitateScr>();
-		Show(Obj("Cloud2", parent, x2, y2, 4), "Cloud", 3, 1.5f).gameObject.AddComponent<CloudLevitateScr>();
+		With<CloudLevitateScr>(Show(Obj("Cloud1", parent, x1, y1, 4), "Cloud", 3, 1.5f).gameObject);
+		With<CloudLevitateScr>(Show(Obj("Cloud2", parent, x2, y2, 4), "Cloud", 3, 1.5f).gameObject);
 	}
 
 	private static AudioClip Clip(string name, float length = 1f) { return new AudioClip(name, length); }
