@@ -316,6 +316,7 @@ public class GameScene
 		logic.ScoreText.text = "0";
 		logic.LevelsScroll = Shown("LevelsScroll", p, 0, 4.3f, 1, 6, 0.6f);
 		logic.Hint = Shown("Hint", p, -6, 3, -1, 2, 1.5f);
+		logic.Cloud = logic.Hint.GetComponent<SpriteRenderer>().sprite;
 		logic.PointerFinger = Shown("PointerFinger", p, -6, 2.2f, -1.1f, 0.6f, 0.6f);
 		logic.AnimHintPointer = With<Animator>(logic.PointerFinger);
 		logic.Finger = Shown("Finger", p, 0, 0, -3, 0.8f, 0.8f, false);

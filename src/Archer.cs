@@ -115,6 +115,9 @@ public class Archer : MonoBehaviour {
 		float Angl = Mathf.Atan2(targPos.y - start.y, targPos.x - start.x) / Mathf.PI * 180;
 		Angl = targPos.x < 0 ? 180 - Angl : Angl;
 		Angl = targPos.x > 0 ? 360 - Angl : Angl;		
+		// A target straight above the crossbow would give all three parabola points the same x, so
+		// it is aimed a hundredth to the side.
+		if (targPos.x == start.x) targPos.x += .01f;
 		
 		Vector2 parabPos1 = new Vector2(start.x, start.y);
 		// The middle point sits halfway across in x and 2 units above the target.

@@ -130,7 +130,7 @@ public static class AudioController
         #region pause
 
         /// <summary>
-        /// When unpausing, Play is called on each source only if its category is enabled, so a
+        /// When unpausing, UnPause is called on each source only if its category is enabled, so a
         /// disabled category stays paused.
         /// </summary>
         static void PauseSources(List<AudioSource> sources, bool pause, bool enabled)
@@ -140,7 +140,7 @@ public static class AudioController
                 if (pause)
                     source.Pause();
                 else if (enabled)
-                    source.Play();
+                    source.UnPause();
             }
         }
 
@@ -253,7 +253,7 @@ public static class AudioController
         }
 
         /// <summary>
-        /// Pauses without unregistering, so a later PauseMusics(false) calls Play on this source
+        /// Pauses without unregistering, so a later PauseMusics(false) calls UnPause on this source
         /// again.
         /// </summary>
         public static void PauseMusic(AudioSource music)

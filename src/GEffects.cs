@@ -179,7 +179,7 @@ public static class GEffects
 	public static void Scale(GameObject obj, float time, float sx, float sy, float delay = 0, Callback onStart = null, Callback onEnd = null)
     {
 		GThreadParams transform = new GThreadParams();
-		transform.scale = new Vector2(sx, sy);
+		transform.scale = new Vector2(obj.transform.localScale.x * sx, obj.transform.localScale.y * sy);
 
 		GTransitions.To(obj, time, delay, transform, TRANSITION_TYPE.SCALE, onStart, onEnd);
     }
@@ -243,7 +243,7 @@ public static class GEffects
 			else
 			{
 				Callback onEnd = callback;
-				Fade(renderer.gameObject, time, 0, 1, 0, null, onEnd);
+				Fade(renderer.gameObject, time, 0, 1, delay, null, onEnd);
 			}
 		}
 	}

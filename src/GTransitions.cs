@@ -201,7 +201,7 @@ public static class GTransitions
 					}
 					else if (thread.type == TRANSITION_TYPE.ROTATION)
 					{
-						interpolatedFrame.rotation = Mathf.Lerp(thread.from.rotation, thread.to.rotation, (thread.time - thread.delay) / thread.duration);
+						interpolatedFrame.rotation = Mathf.LerpAngle(thread.from.rotation, thread.to.rotation, (thread.time - thread.delay) / thread.duration);
 					}
 					else if (thread.type == TRANSITION_TYPE.SCALE)
 					{

@@ -160,7 +160,7 @@ public class GameLevels : MonoBehaviour {
                 FlyOut = new Vector3(GetScreen.right + 1f, GetScreen.top + 1f, ItemsOnScreen[k].transform.position.z);
             }
             print("ItemOnScreen.count=" + Instance.ItemsOnScreen.Count + " " + i + " " + k);
-            ItemsOnScreen[k].transform.DOMove(FlyOut, 0.6f).SetEase(Ease.InOutExpo).OnStart(delegate 
+            ItemsOnScreen[k].transform.DOMove(FlyOut, 0.6f).SetEase(Ease.InOutExpo).OnComplete(delegate 
             {
                 if (k == ItemsOnScreen.Count - 1)
                 {
@@ -290,7 +290,7 @@ public class GameLevels : MonoBehaviour {
 
             if (GameLogic.Instance.LevelGame == 4 || GameLogic.Instance.LevelGame == 5)
             {
-                task_tween = DOVirtual.DelayedCall(Task.length, () =>
+                task_tween = DOVirtual.DelayedCall(Task != null ? Task.length : 0f, () =>
                 {
                     AudioClip snd1 = null;
 
@@ -305,7 +305,7 @@ public class GameLevels : MonoBehaviour {
                         print("Tasck Audio Error. Rnd1Sound==null");
                     }
 
-                    task_tween = DOVirtual.DelayedCall(snd1.length, () =>
+                    task_tween = DOVirtual.DelayedCall(snd1 != null ? snd1.length : 0f, () =>
                     {
                         AudioClip evt = null;
 
@@ -341,7 +341,7 @@ public class GameLevels : MonoBehaviour {
                             print("Sound Znak=null");
                         }
 
-                        task_tween = DOVirtual.DelayedCall(evt.length, () =>
+                        task_tween = DOVirtual.DelayedCall(evt != null ? evt.length : 0f, () =>
                         {
                             if (LanguageAudio.Instance.GetSoundByName(DigitSprites[Rnd2].name, true) != null)
                             {
@@ -383,7 +383,6 @@ public class GameLevels : MonoBehaviour {
 		   	
 		int RndAnswer = Random.Range(1, DigitSprites.Count);
 		int ItemPick = Random.Range(0, Fruits.Count);
-		int ExRnd = RndAnswer - 5;
 
         if (RndAnswer == OldAnswer)
         {                     
@@ -398,6 +397,7 @@ public class GameLevels : MonoBehaviour {
         }
 
         OldAnswer = RndAnswer;
+		int ExRnd = RndAnswer - 5;
 
         if (RndAnswer >=6){
 			ItemsWide = 5 * Fruits [ItemPick].bounds.size.x;

@@ -58,7 +58,7 @@ public class GameLogic : MonoBehaviour {
     public static GameLogic Instance;
 
 
-    private Sprite Cloud;
+    public Sprite Cloud;
     public Sprite RightPic;
     /// <summary>
     /// Clip names that PreloadSoundsPhrases loads from the Phrazes folder.

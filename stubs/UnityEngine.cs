@@ -344,7 +344,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1f;
-		private bool playing;
+		private bool playing, paused;
 		internal float playTime;
 
 		public bool isPlaying { get { return playing; } }
@@ -354,13 +354,16 @@ namespace UnityEngine
 			if (clip == null)
 				return;
 			playing = true;
+			paused = false;
 			playTime = 0;
 			if (volume > 0)
 				Host.Print("Sound: " + clip.name);
 		}
 
-		public void Pause() { playing = false; }
-		public void Stop() { playing = false; }
+		public void Pause() { paused |= playing; playing = false; }
+		// Resumes a paused clip where it stopped; one that had finished or was stopped stays silent.
+		public void UnPause() { playing = paused; paused = false; }
+		public void Stop() { playing = paused = false; }
 
 		internal void Advance(float dt)
 		{

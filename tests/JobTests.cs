@@ -26,6 +26,7 @@ public class JobTests
 		Assert.Equal(size, first.Length);
 		Assert.Equal(first, second);
 		Assert.Single(first, n => n == game.Right);
+		Assert.NotNull(GameLogic.Instance.Hint.GetComponent<SpriteRenderer>().sprite);
 	}
 
 	[Fact]

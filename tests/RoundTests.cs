@@ -78,6 +78,16 @@ public class RoundTests
 			Assert.Equal(answer.ToString(), game.Right);
 			Assert.Contains(answer.ToString(), game.Items.Select(Sprite));
 		}
+
+		// A count that repeats the last one is moved by one; from six on, the rest sit centred in
+		// a second row.
+		for (int i = 0; i < 100; i++)
+		{
+			GameLevels.Instance.SetLevelTask(1);
+			List<Transform> shown = GameLevels.Instance.ItemsOnScreen.Select(o => o.transform).ToList();
+			Assert.Equal(0f, shown.Skip(5).Sum(t => t.localPosition.x), 3);
+			Assert.All(shown.Skip(5), t => Assert.True(t.localPosition.y > shown[0].localPosition.y));
+		}
 	}
 
 	[Fact]

@@ -38,6 +38,12 @@ public class RuleTests
 		Assert.Equal(aim.x, archer.jump_target_x);
 		Assert.Equal(-4.2f, archer.GetHeight(archer.start.x), 3);
 		Assert.Equal(aim.y, archer.GetHeight(aim.x), 3);
+
+		// A target straight above the crossbow still gets a flight.
+		target.transform.position = new Vector3(archer.start.x, 2, target.transform.position.z);
+		archer.SetupShoot(target);
+		game.Wait(0.25f);
+		Assert.InRange(archer.ArrowBuffer.transform.position.y, -4.2f, 4f);
 	}
 
 	[Fact]
@@ -167,6 +173,17 @@ public class RuleTests
 		GTransitions.Update();
 		Assert.Equal(0.2f, obj.GetComponent<SpriteRenderer>().color.a, 4);
 		Assert.Equal(2, ended);
+
+		// Scale goes from the current size, and ShowItem waits for its delay.
+		obj.transform.localScale = new Vector3(2, 2, 1);
+		GEffects.Scale(obj, 0f, 0.5f, 0.5f);
+		game.Wait(0.1f);
+		Assert.Equal(1f, obj.transform.localScale.x, 4);
+		GEffects.ShowItem(obj, 0.2f, null, false, 1f);
+		game.Wait(0.5f);
+		Assert.Equal(0f, obj.GetComponent<SpriteRenderer>().color.a, 4);
+		game.Wait(1f);
+		Assert.Equal(1f, obj.GetComponent<SpriteRenderer>().color.a, 4);
 	}
 
 	[Fact]
