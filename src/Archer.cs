@@ -105,7 +105,7 @@ public class Archer : MonoBehaviour {
 		Struna.GetComponent<SpriteRenderer>().sprite = ObychnaStruna;
 		GEffects.Fade(Struna, 0.5f, 0.1f, 1f, 0f, onEnd: null);		
 		
-		Pop = (Vector2)start;
+		Pop = start;
 		Archerer.enabled = false;
 		SetArbaletDefaltPos();		
 		Vector3 targPos = RightObject.transform.position;		

@@ -424,8 +424,8 @@ public class GameLogic : MonoBehaviour {
         }
         for (int i = 0; i < ImageLineSize; i++)
         {
-            GameObject item = Instantiate(ItemPrefab as GameObject) as GameObject;
-            GameObject item1 = Instantiate(ItemPrefab as GameObject) as GameObject;
+            GameObject item = Instantiate(ItemPrefab) as GameObject;
+            GameObject item1 = Instantiate(ItemPrefab) as GameObject;
             item.transform.parent = Train.Instance.TrainMass1[i + 1].transform;
             item.transform.localPosition = new Vector3(0, 1.7f, -1.0f);
             item1.transform.parent = Train.Instance.TrainMass2[i + 1].transform;

@@ -120,7 +120,7 @@ public class GameManager : MonoBehaviour
     {
         foreach (KeyValuePair<Scenes, SceneReference> tValue in tLayouts)
         {
-            SceneReference tLayout = (SceneReference)tValue.Value;
+            SceneReference tLayout = tValue.Value;
             // Every registered scene needs a non-null reference object, or this line throws.
             tLayout.reference.SetActive(false);
         }  
