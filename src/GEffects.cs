@@ -242,8 +242,7 @@ public static class GEffects
 			}
 			else
 			{
-				Callback onEnd = callback;
-				Fade(renderer.gameObject, time, 0, 1, delay, null, onEnd);
+				Fade(renderer.gameObject, time, 0, 1, delay, null, callback);
 			}
 		}
 	}
@@ -306,8 +305,7 @@ public static class GEffects
 			}
 			else
 			{
-				Callback onEnd = callback;
-				Fade(renderer.gameObject, time, 1, 0,  0, null, onEnd);
+				Fade(renderer.gameObject, time, 1, 0,  0, null, callback);
 			}
 		}
 	}

@@ -442,11 +442,9 @@ public class GameLogic : MonoBehaviour {
 
         for (int j = 0; j < ItemsOnTrain.Count; j++)
         {
-            int index = j;
-
             // Fades each item in over 1.5 s; ShootingEnable becomes true as soon as any one of
             // these fades completes.
-            ItemsOnTrain[index].GetComponent<SpriteRenderer>().DOFade(1f, 1.5f).OnComplete(delegate ()
+            ItemsOnTrain[j].GetComponent<SpriteRenderer>().DOFade(1f, 1.5f).OnComplete(delegate ()
             {
                 ShootingEnable = true;
             });

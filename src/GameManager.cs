@@ -84,8 +84,7 @@ public class GameManager : MonoBehaviour
         // Random.Range with integer bounds excludes the maximum, so the index runs from 0 to
         // Length-1. For Scenes this can also return None.
         T[] Values = (T[])Enum.GetValues(typeof(T));
-        T randomBar = Values[UnityEngine.Random.Range(0, Values.Length)];
-        return randomBar;
+        return Values[UnityEngine.Random.Range(0, Values.Length)];
     }
 
     //Инициализация менеджеров и списка сцен.
