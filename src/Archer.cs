@@ -135,7 +135,7 @@ public class Archer : MonoBehaviour {
 		if (Angl > 290 || Angl < 70)
 		{
 			ArrowSequence.Append(HOTween.To(Arbalet.transform, .5f, "rotation", new Vector3(0.0f, 0.0f, Angl)));
-			ArrowSequence.Append(HOTween.To(Arbalet.transform, .5f, "rotation", new Vector3(0.0f, 0.0f, 0.0f)));
+			ArrowSequence.Append(HOTween.To(Arbalet.transform, .5f, "rotation", Vector3.zero));
 		}
 		ArrowSequence.Play();
 		
@@ -193,7 +193,7 @@ public class Archer : MonoBehaviour {
 			ArrowBuffer.SetActive(false);
 			SetArbaletDefaltPos();
 			Arrow.transform.localRotation = Quaternion.Euler(Vector3.zero);
-			Arrow.transform.localScale = new Vector3(1, 1, 1);
+			Arrow.transform.localScale = Vector3.one;
 			Archerer.enabled = true;
 			ArrowBuffer.SetActive(true);
 			Arrow.SetActive(true);

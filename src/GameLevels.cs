@@ -511,7 +511,7 @@ public class GameLevels : MonoBehaviour {
 		Answers.Clear ();
 		float ItemsWide = 0;
 		float guap = 0.6f;
-		Color Alfa = new Color (1f, 1f, 1f, 1f);
+		Color Alfa = Color.white;
 
 		if(CountAnswers == 0){
 

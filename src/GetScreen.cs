@@ -8,7 +8,7 @@ public static class GetScreen
 {
     public static float left
     {
-        get { return Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)).x; }
+        get { return Camera.main.ScreenToWorldPoint(Vector3.zero).x; }
     }
 
     public static float right
@@ -18,7 +18,7 @@ public static class GetScreen
 
     public static float bottom
     {
-        get { return Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)).y; }
+        get { return Camera.main.ScreenToWorldPoint(Vector3.zero).y; }
     }
 
     public static float top

@@ -136,7 +136,7 @@ public class Train : MonoBehaviour {
 			train.transform.position=train1.transform.position;
 			TrainPassCount++;
 
-			train1.transform.position=new Vector3(-12,-2,-.13f);
+			train1.transform.position=TrainStartPos;
 		}
 		if(TrdVagon1 < GetScreen.left || TrdVagon2 < GetScreen.left)
 		{
