@@ -510,7 +510,7 @@ public class GameLevels : MonoBehaviour {
     private void SetLevel3(){
 		Answers.Clear ();
 		float ItemsWide = 0;
-		float guap = 0.6f;
+		float gap = 0.6f;
 		Color Alfa = Color.white;
 
 		if(CountAnswers == 0){
@@ -534,14 +534,14 @@ public class GameLevels : MonoBehaviour {
 				if(CountAnswers == 0)ItemCreate.GetComponent<SpriteRenderer>().color = Alfa;
 			}
 
-			ItemsWide += guap*2;
+			ItemsWide += gap*2;
 			tempPos.x = -(ItemsWide * 0.5f);
 
 			for(int i = 0; i < 3; i++){
 
 				tempPos.x += ItemsOnScreen[i].GetComponent<SpriteRenderer>().sprite.bounds.size.x * ItemsOnScreen[i].transform.localScale.x * 0.5f;
 				ItemsOnScreen[i].transform.localPosition = tempPos;
-				tempPos.x += ItemsOnScreen[i].GetComponent<SpriteRenderer>().sprite.bounds.size.x*ItemsOnScreen[i].transform.localScale.x * 0.5f + guap;
+				tempPos.x += ItemsOnScreen[i].GetComponent<SpriteRenderer>().sprite.bounds.size.x*ItemsOnScreen[i].transform.localScale.x * 0.5f + gap;
 			}
 
             Answers.Sort((x, y) => x.CompareTo(y));
